@@ -1,7 +1,6 @@
 using ContamBase.nsDate;
 using ContamBase.nsExtensionMethods;
 using ContamBase.nsTime;
-using ContamBase.nsBribemexClasses;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -2,8 +2,6 @@
 
 using System;
 using ContamBase.nsExtensionMethods;
-using ContamBase.nsExtensions;
-using ContamBase.nsMisc.TypeConverters;
 
 #endregion
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using ContamBase.nsElements;
 using ContamBase.nsExtensionMethods;
-using ContamBase.nsProject;
 using ContamBase.nsUnits;
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.IO;
-using System.Windows.Forms;
 using ContamBase.nsExtensionMethods;
 
 namespace ContamBase.nsProjectUpgrade
