@@ -17,6 +17,11 @@ namespace ContamBase.nsLibraries {
         /// element renumbers everything after it.
         /// </summary>
         private SortedElementList<ElementName, typed_afe> FeList;
+        /// <summary>
+        /// The elements read, in file order: entry i is the element numbered i + 1 in the file, or
+        /// null where its type yields no element. Paths and ducts name their element this way.
+        /// </summary>
+        public readonly System.Collections.Generic.List<typed_afe> FileOrder = new System.Collections.Generic.List<typed_afe>();
 
 
 
@@ -735,6 +740,7 @@ namespace ContamBase.nsLibraries {
                     // earlier element or fails depends on SortedElementList.Add.
                     FeList.Add(elt.NameElement, elt);
                 }
+                FileOrder.Add(elt);
             }
 
             // Every element section ends with -999 on its own line. Any other value means some
