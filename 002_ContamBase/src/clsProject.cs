@@ -52,14 +52,16 @@ namespace ContamBase
         }
 
         /// <summary>
-        /// Reads a project file of version 3.2; true when it could not be read, as every error
-        /// raised on the way is kept by MessagePasser.
+        /// Reads a project file; one of an older version is first upgraded to a temporary 3.2
+        /// file. True when it could not be read, as every error raised on the way is kept by
+        /// MessagePasser.
         /// </summary>
         /// <param name="path">project file</param>
         /// <param name="keepIcons">keep the levels' icons for the sketch arrays</param>
         public bool prjRead(string path, bool keepIcons)
         {
             int errors = MessagePasser.Messages.Count;
+            string upgraded = null;
             PrjPath = path;
             MessagePasser.LogFile = System.IO.Path.ChangeExtension(path, ".log");
             try
@@ -73,13 +75,24 @@ namespace ContamBase
                         return true;
                     }
                     string version = reader.ReadString(next);
-                    if (!version.StartsWith("3.2"))
+                    version = version.Substring(0, Math.Min(3, version.Length));
+                    if (version != "3.2")
+                        upgraded = UpgradedFile(path, version);
+                    else
                     {
-                        MessagePasser.RaiseError(2, "Project file version " + version + " cannot be read: " + path);
-                        return true;
+                        reader.ReadString(clsBribemexReader.ReadTypes.allofnextline);
+                        ReadSections(reader, keepIcons);
                     }
-                    reader.ReadString(clsBribemexReader.ReadTypes.allofnextline);
-                    ReadSections(reader, keepIcons);
+                }
+                if (upgraded != null)
+                {
+                    using (StreamReader sr = new StreamReader(upgraded))
+                    {
+                        clsBribemexReader reader = new clsBribemexReader(sr, true);
+                        reader.ReadString(clsBribemexReader.ReadTypes.allofnextline);
+                        reader.ReadString(clsBribemexReader.ReadTypes.allofnextline);
+                        ReadSections(reader, keepIcons);
+                    }
                 }
             }
             catch (Exception e)
@@ -87,7 +100,29 @@ namespace ContamBase
                 MessagePasser.RaiseError(2, "Project file not read: " + e.Message);
                 return true;
             }
+            finally
+            {
+                if (upgraded != null)
+                    File.Delete(upgraded);
+            }
             return MessagePasser.Messages.Count > errors;
+        }
+
+        /// <summary>
+        /// A temporary 3.2 file converted from a project file of an older version; an exception
+        /// when the version is not one the converters know or a converter fails.
+        /// </summary>
+        private static string UpgradedFile(string path, string version)
+        {
+            if (!clsProjectUpgrader.CanUpgrade(version))
+                throw new InvalidDataException("project file version " + version + " cannot be read");
+            string upgraded = System.IO.Path.GetTempFileName();
+            if (clsProjectUpgrader.UpgradeProject(path, version, upgraded))
+            {
+                File.Delete(upgraded);
+                throw new InvalidDataException("project file could not be upgraded from version " + version);
+            }
+            return upgraded;
         }
 
         /// <summary>
