@@ -25,7 +25,7 @@ namespace CONTAM3DExport
 
             // The basic template gets explicit numeric origins and a multiplier of 1. Other
             // templates get a blank multiplier.
-            if (zonetype == ProcessProject.IDFType.Basic)
+            if (zonetype == ProcessProject.IDFType.OS)
             {
                 DirRelNorth = "0.0";
                 XOrigin = "0.0";

@@ -191,7 +191,7 @@ namespace CONTAM3DExport
                     baseControl control = project.CtrlList[i];
                     // Only demand controls with a non-empty name become inputs. Unnamed controls
                     // are skipped, so they use no valueReference.
-                    if (control.control_type == baseControl.controlType.demand && control.Name.Length > 0)
+                    if (control.control_type == baseControl.controlType.CTYPE_2 && control.Name.Length > 0)
                     {
                         // The name is "ControlInput" followed by the control name.
                         sw.WriteLine(@"  <ScalarVariable name=""{0}"" valueReference=""{1}"" causality=""input"">", "ControlInput" + control.Name, initialvarcount.ToString());
@@ -232,29 +232,29 @@ namespace CONTAM3DExport
                         //assume one and only one flow element per path, otherweise there will be no assigment here in the xml file, this will be a protential problem with this method.
                         switch (path.afe.afeType)
                         {
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.abandoned_b:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.abandoned_d:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.asl_mixing:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.closed_b:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.closed_d:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.constant_flow:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.controlled_flow:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.crack_nonstandard:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.crack_standard:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.damper_discrete_sizes:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.darcy_foormulation:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.door_logarithmic:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.door_straight_line:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.duct_element:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.effective_leakage_area:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.fan_power_law:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.fixed_leakage_branch:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.fixed_leakage_door:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.hv_air_handler_unit:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.ideal_flow:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.orifice_calculation:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.reverse_fan_power_law:
-                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.standard_pressure:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.PL_ORFC:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.PL_LEAK1:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.PL_LEAK2:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.PL_LEAK3:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.PL_CONN:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.PL_QCN:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.PL_FCN:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.PL_TEST1:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.PL_TEST2:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.PL_CRACK:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.PL_STAIR:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.PL_SHAFT:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.PL_BDQ:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.PL_BDF:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.QF_QAB:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.QF_FAB:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.QF_CRACK:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.QF_TEST2:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DR_DOOR:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DR_PL2:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.FN_CMF:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.FN_CVF:
+                            case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.FN_FAN:
                                 //Add to which can be a matrix to store which ail flow element exist
                                 PathtoPathMatrix[zone1, zone2] = 1;
                                 PathtoPathMatrix[zone2, zone1] = 1;
@@ -450,7 +450,7 @@ namespace CONTAM3DExport
                     baseControl control = project.CtrlList[i];
                     // Override controls come after all airflow variables, so their valueReferences
                     // depend on how many connections were found.
-                    if (control.control_type == baseControl.controlType.overridevalue && control.Name.Length > 0)
+                    if (control.control_type == baseControl.controlType.CTYPE_6 && control.Name.Length > 0)
                     {
                         // Unlike the demand controls, this name puts a dot between "ControlInput"
                         // and the control name. Under the structured naming convention the dot

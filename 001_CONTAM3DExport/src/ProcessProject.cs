@@ -3,15 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Collections;
-using System.IO;
 using System.Windows.Controls;
 using ContamBase;
 using ContamBase.nsIcons;
 using ContamBase.nsElements.nsAirflowElements;
-using ContamBase.nsElements.nsContaminantElements;
-using ContamBase.nsElements.nsFlowElements;
-using ContamBase.nsElements.nsHeatTransferElements;
-using ContamBase.nsElements.nsThermalZoneElements;
 using ContamBase.nsLevel;
 
 namespace CONTAM3DExport
@@ -553,14 +548,14 @@ namespace CONTAM3DExport
             ContamBase.nsElements.nsAirflowElements.typed_afe afe = p.afe;
             float wd, ht;
             double x,y,z,xc,yc;
-            if (afe.afeType == ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.afeDRDOOR)
+            if (afe.afeType == ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DR_DOOR)
             {
                 
                 ContamBase.nsElements.nsAirflowElements.dr_door d = (ContamBase.nsElements.nsAirflowElements.dr_door)afe;
                 wd = d.wd;
                 ht = d.ht;
             }
-            else if (afe.afeType == ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.afeDRPL2)
+            else if (afe.afeType == ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DR_PL2)
             {
                 ContamBase.nsElements.nsAirflowElements.dr_pl2 d = (ContamBase.nsElements.nsAirflowElements.dr_pl2)afe;
                 wd = d.wd;
@@ -710,7 +705,7 @@ namespace CONTAM3DExport
         /// <summary>
         /// A cell counts as a window only if its icon is a wind-pressure path and its airflow
         /// element's name contains "wind" in any case. Its type must also lie in the enum range
-        /// from afeDRDOOR to afeDRPL2. AddWindow accepts only those two end types.
+        /// from DR_DOOR to DR_PL2. AddWindow accepts only those two end types.
         /// </summary>
         bool CheckCell(int icon, int number)
         {
@@ -719,8 +714,8 @@ namespace CONTAM3DExport
                 Path p = project.PathList[number];
                 ContamBase.nsElements.nsAirflowElements.typed_afe afe = p.afe;
                 if (afe.Name.ToLower().IndexOf("wind") >= 0 &&
-                    (int)afe.afeType >= (int)ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.afeDRDOOR &&
-                    (int)afe.afeType <= (int)ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.afeDRPL2)
+                    (int)afe.afeType >= (int)ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DR_DOOR &&
+                    (int)afe.afeType <= (int)ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DR_PL2)
                     return true;
             }
             return false;
