@@ -564,46 +564,46 @@ namespace Type56_98Coupler
 				Duct dct = this.ctmProject.DuctList[i];
 				switch (dct.dfe.afeType)
 				{
-					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.AFE_DD_DWC:
+					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DD_DWC:
 						ContamBase.nsElements.nsAirflowElements.dd_dwc df1 = (ContamBase.nsElements.nsAirflowElements.dd_dwc)dct.dfe;
 						dInfo = df1.dd;
 						break;
-					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.AFE_PL_ORFC:
+					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DD_PLR:
 						ContamBase.nsElements.nsAirflowElements.pl_orfc df2 = (ContamBase.nsElements.nsAirflowElements.pl_orfc)dct.dfe;
 						dInfo = df2.dd;
 						break;
-					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.AFE_PL_FCN:
+					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DD_FCN:
 						ContamBase.nsElements.nsAirflowElements.pl_fcn df3 = (ContamBase.nsElements.nsAirflowElements.pl_fcn)dct.dfe;
 						dInfo = df3.dd;
 						break;
-					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.AFE_PL_QCN:
+					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DD_QCN:
 						ContamBase.nsElements.nsAirflowElements.pl_qcn df4 = (ContamBase.nsElements.nsAirflowElements.pl_qcn)dct.dfe;
 						dInfo = df4.dd;
 						break;
-					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.AFE_FN_FAN:
+					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DD_FAN:
 						ContamBase.nsElements.nsAirflowElements.fn_fan df5 = (ContamBase.nsElements.nsAirflowElements.fn_fan)dct.dfe;
 						dInfo = df5.dd;
 						break;
-					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.AFE_FN_CMF:
+					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DD_CMF:
 						ContamBase.nsElements.nsAirflowElements.fn_cmf df6 = (ContamBase.nsElements.nsAirflowElements.fn_cmf)dct.dfe;
 						dInfo = df6.dd;
 						break;
-					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.AFE_FN_CVF:
+					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DD_CVF:
 						ContamBase.nsElements.nsAirflowElements.fn_cvf df7 = (ContamBase.nsElements.nsAirflowElements.fn_cvf)dct.dfe;
 						dInfo = df7.dd;
 						break;
-					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.AFE_PL_BDQ:
+					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DD_BDQ:
 						ContamBase.nsElements.nsAirflowElements.pl_bdq df8 = (ContamBase.nsElements.nsAirflowElements.pl_bdq)dct.dfe;
 						dInfo = df8.dd;
 						break;
-					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.AFE_PL_BDF:
+					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DD_BDF:
 						ContamBase.nsElements.nsAirflowElements.pl_bdf df9 = (ContamBase.nsElements.nsAirflowElements.pl_bdf)dct.dfe;
 						dInfo = df9.dd;
 						break;
-					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.AFE_CS_DISC:
-					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.AFE_CS_HD1:
-					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.AFE_CS_HD2:
-					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.AFE_CS_HD3:
+					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DD_FSP:
+					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DD_QSP:
+					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DD_PSF:
+					case ContamBase.nsElements.nsAirflowElements.typed_afe.enumAfe_type.DD_PSQ:
 						ContamBase.nsElements.nsAirflowElements.cs_afe df10 = (ContamBase.nsElements.nsAirflowElements.cs_afe)dct.dfe;
 						dInfo = df10.dd;
 						break;
@@ -843,7 +843,7 @@ namespace Type56_98Coupler
 				double gain;
 				// The entered gain is converted with the common SI unit set and then narrowed to
 				// float for the B17 writer.
-				gain = ContamBase.nsUnits.HeatGainsConverter.UnitConvert((double)ViewModel.GeneralGains, (short)ContamBase.nsUnits.nsUNIT_SET.usCOMMON_SI, ContamBase.nsUnits.UnitDirection.FROMBASE);
+				gain = ContamBase.nsUnits.HeatGainsConverter.UnitConvert((double)ViewModel.GeneralGains, (short)ContamBase.nsUnits.nsUNIT_SET.usCOMMON_SI, ContamBase.nsUnits.UnitDirection.ToDisplay);
 				b17Rdr.AddGains((float)gain, this.ctmProject);
 			}
 			// Infiltration and ventilation are added before the zone data, which refers to the

@@ -15,7 +15,7 @@ namespace Type56_98Coupler
             // Setting GainsUnits refreshes GeneralGainsString, which makes the next line repeat
             // that work.
             GainsUnits = 3;
-            GeneralGainsString = NumberFormater.Format(HeatGainsConverter.UnitConvert(GeneralGains, GainsUnits, UnitDirection.toUI));
+            GeneralGainsString = NumberFormater.Format(HeatGainsConverter.UnitConvert(GeneralGains, GainsUnits, UnitDirection.ToDisplay));
 
             UseGeneralGains = false;
         }
@@ -60,7 +60,7 @@ namespace Type56_98Coupler
                 OnPropertyChanged("GainsUnits");
                 // Changing units reformats the stored SI value rather than reinterpreting the
                 // typed text, so text that was never validated is discarded.
-                GeneralGainsString = NumberFormater.Format(HeatGainsConverter.UnitConvert(GeneralGains, GainsUnits, UnitDirection.toUI));
+                GeneralGainsString = NumberFormater.Format(HeatGainsConverter.UnitConvert(GeneralGains, GainsUnits, UnitDirection.ToDisplay));
             }
         }
 
@@ -80,7 +80,7 @@ namespace Type56_98Coupler
                     }
                     // GeneralGains is updated only when the text parses. Invalid input returns the
                     // error message above and leaves the previous value unchanged.
-                    GeneralGains = (float)HeatGainsConverter.UnitConvert(gains, GainsUnits, UnitDirection.toSI);
+                    GeneralGains = (float)HeatGainsConverter.UnitConvert(gains, GainsUnits, UnitDirection.ToArchive);
                     break;
             }
             return null;

@@ -1,5 +1,4 @@
 using ContamBase;
-using ContamBase.EnumerationsStructures;
 using ContamBase.nsIcons;
 using System;
 using System.Collections.Generic;
