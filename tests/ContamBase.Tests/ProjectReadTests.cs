@@ -43,7 +43,10 @@ namespace ContamBase.Tests
             Assert.Equal(294.15f, z2.T0);
             Assert.Same(ground.LevelAbove, project.ZoneList[3].pld);
             Assert.False(z2.SYS_N);
+            Assert.False(z2.UNCZN);
+            Assert.True(project.ZoneList[3].UNCZN);
             Assert.True(project.ZoneList[4].SYS_N);
+            Assert.False(project.ZoneList[4].UNCZN);
             Assert.Equal(new[] { 1, 2, 3, 4, 5 }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(project.ZoneList, z => z.nr)));
 
             // Paths name their zones (ambient is -1) and their element by its place in the file.

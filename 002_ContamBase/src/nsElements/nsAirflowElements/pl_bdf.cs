@@ -5,22 +5,12 @@ namespace ContamBase.nsElements.nsAirflowElements
     /// <summary>
     /// Two-way power law in mass flow: Cp, xp for dP &gt; 0 and Cn, xn for dP &lt; 0.
     /// </summary>
-    public class pl_bdf : generic_powerlaw_afe
+    public class pl_bdf : pl_bdq
     {
-        public float Cp;
-        public float xp;
-        public float Cn;
-        public float xn;
-
         public pl_bdf(bool duct)
-            : base(23, duct ? typed_afe.enumAfe_type.DD_BDF : typed_afe.enumAfe_type.PL_BDF)
+            : base(duct)
         {
-        }
-
-        /// <summary>Laminar coefficient, from the positive-direction law.</summary>
-        public float Lam
-        {
-            get { return lam; }
+            this.afeType = duct ? typed_afe.enumAfe_type.DD_BDF : typed_afe.enumAfe_type.PL_BDF;
         }
 
         protected override float setLamCoef()
