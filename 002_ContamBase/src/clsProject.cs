@@ -148,10 +148,8 @@ namespace ContamBase
                 int nr = reader.ReadInteger(first, "level number", section);
                 float refht = reader.ReadSingle(next, "reference height", section);
                 float delht = reader.ReadSingle(next, "delta height", section);
+                Level level = new Level(nr, refht, delht);
                 int nicons = reader.ReadInteger(next, "number of icons", section);
-                reader.ReadString(next);
-                reader.ReadString(next);
-                Level level = new Level(nr, refht, delht, reader.ReadString(next));
                 for (int i = 0; i < nicons; i++)
                 {
                     byte icon = (byte)reader.ReadShort(first, "icon", section);
@@ -189,12 +187,8 @@ namespace ContamBase
             section = "simple AHS section";
             for (int n = reader.ReadInteger(first, "number of AHS", section); n > 0; n--)
             {
-                AHS ahs = new AHS() { nr = reader.ReadInteger(first, "AHS number", section) };
-                for (int i = 0; i < 5; i++)
-                    reader.ReadString(next);
-                ahs.Name = reader.ReadString(next);
+                AhsList.Add(new AHS() { nr = reader.ReadInteger(first, "AHS number", section) });
                 reader.ReadString(clsBribemexReader.ReadTypes.allofnextline);
-                AhsList.Add(ahs);
             }
             clsProjectUpgrader.skip_data(reader);
 
@@ -252,7 +246,8 @@ namespace ContamBase
             section = "duct section";
             for (int n = reader.ReadInteger(first, "number of ducts", section); n > 0; n--)
             {
-                Duct duct = new Duct() { nr = reader.ReadInteger(first, "duct number", section) };
+                Duct duct = new Duct();
+                reader.ReadString(first);
                 reader.ReadString(next);
                 duct.jn = JctList[reader.ReadInteger(next, "junction n", section)];
                 duct.jm = JctList[reader.ReadInteger(next, "junction m", section)];

@@ -69,7 +69,6 @@ namespace ContamBase.nsIcons
     public class AHS
     {
         public int nr;
-        public string Name;
     }
 
     /// <summary>
@@ -126,7 +125,6 @@ namespace ContamBase.nsIcons
     /// </summary>
     public class Duct
     {
-        public int nr;
         public Junction jn;
         public Junction jm;
         public typed_afe dfe;

@@ -20,17 +20,15 @@ namespace ContamBase.nsLevel
     /// </summary>
     public class Level : ILevel
     {
-        public string Name;
         /// <summary>The level's icons; empty unless the project keeps them for the sketch arrays.</summary>
         public readonly List<clsIcon> Icons = new List<clsIcon>();
         internal Level above, below;
 
-        public Level(int nr, float refht, float delht, string name)
+        public Level(int nr, float refht, float delht)
         {
             this.nr = nr;
             Refht = refht;
             Delht = delht;
-            Name = name;
         }
 
         public int nr { get; private set; }
