@@ -21,7 +21,6 @@ namespace ContamBase
         /// <summary>Collects the errors raised by every reader and converter.</summary>
         public static clsMessagePasser MessagePasser = new clsMessagePasser();
 
-        public clsConfiguration Configuration;
         public string PrjPath;
         /// <summary>Size of a sketch cell.</summary>
         public float scale_factor;
@@ -40,9 +39,9 @@ namespace ContamBase
         public IconList<AHS> AhsList = new IconList<AHS>();
         public SketchArraysClass SketchArrays;
 
+        /// <param name="configuration">the settings the project is opened with</param>
         public clsProject(clsConfiguration configuration)
         {
-            Configuration = configuration;
         }
 
         /// <summary>Makes the sketch arrays of the levels, or drops them.</summary>
