@@ -40,9 +40,10 @@ namespace CONTAM3DExport
         }
 
         /// <summary>
-        /// Treats the surface as an axis-aligned rectangle and takes two edge lengths from a fixed
-        /// vertex order. The order must match: a wall in the xz plane with Point1 (0,0,3), Point2
-        /// (0,0,0), Point3 (4,0,0) gives 4 * 3 = 12.
+        /// Treats the surface as an axis-aligned rectangle and takes the lengths of its edges
+        /// Point1-Point2 and Point2-Point3, each from both coordinates of its plane, so the corners
+        /// may go round in either order: a wall in the xz plane with Point1 (0,0,3), Point2
+        /// (0,0,0), Point3 (4,0,0) gives 3 * 4 = 12, and with Point2 (4,0,3), Point3 (4,0,0) too.
         /// </summary>
         public void ComputeSurfaceArea()
         {
@@ -52,18 +53,18 @@ namespace CONTAM3DExport
             switch (i_plane)
             {
                 case planes.xy:
-                    base_len = Math.Abs(Point2.X - Point1.X);
-                    height = Math.Abs(Point3.Y - Point2.Y);
+                    base_len = Math.Abs(Point2.X - Point1.X) + Math.Abs(Point2.Y - Point1.Y);
+                    height = Math.Abs(Point3.X - Point2.X) + Math.Abs(Point3.Y - Point2.Y);
                     Area = base_len * height;
                     break;
                 case planes.xz:
-                    base_len = Math.Abs(Point3.X - Point1.X);
-                    height = Math.Abs(Point1.Z - Point2.Z);
+                    base_len = Math.Abs(Point2.X - Point1.X) + Math.Abs(Point2.Z - Point1.Z);
+                    height = Math.Abs(Point3.X - Point2.X) + Math.Abs(Point3.Z - Point2.Z);
                     Area = base_len * height;
                     break;
                 case planes.yz:
-                    depth = Math.Abs(Point2.Z - Point1.Z);
-                    width = Math.Abs(Point3.Y - Point2.Y);
+                    depth = Math.Abs(Point2.Z - Point1.Z) + Math.Abs(Point2.Y - Point1.Y);
+                    width = Math.Abs(Point3.Y - Point2.Y) + Math.Abs(Point3.Z - Point2.Z);
                     Area = depth * width;
                     break;
             }
