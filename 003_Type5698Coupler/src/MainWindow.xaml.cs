@@ -549,13 +549,9 @@ namespace Type56_98Coupler
 			List<string> outputNames = new List<string>();
 			LeakOutputs = new List<DuctOutput>();
 
-			// colorflg is reused here as a plain flag. Any junction touching a duct with Qr above
-			// zero is set to 1, so after this method colorflg no longer holds the duct system
-			// numbers.
-			for (int i = 1; i <= this.ctmProject.JctList.Count; i++)
-			{
-				this.ctmProject.JctList[i].colorflg = 0;
-			}
+			// The junctions touching a duct with Qr above zero. colorflg keeps the duct system
+			// numbers that LabelDuctSystems set.
+			HashSet<Junction> leakyJunctions = new HashSet<Junction>();
 
 			for (int i = 1; i <= this.ctmProject.DuctList.Count; i++)
 			{
@@ -616,8 +612,8 @@ namespace Type56_98Coupler
 				// raised first.
 				if (dInfo.Qr > 0)
 				{
-					dct.jm.colorflg = 1;
-					dct.jn.colorflg = 1;
+					leakyJunctions.Add(dct.jm);
+					leakyJunctions.Add(dct.jn);
 				}
 			}
 
@@ -626,8 +622,8 @@ namespace Type56_98Coupler
 				Junction jct = this.ctmProject.JctList[i];
 
 				// Only plain junctions on a duct with flow above zero produce leak outputs. Their
-				// DuctSysNumber is the flag value 1, not the labelled system.
-				if ((jct.jtype == Junction.jct_type.JUNCTION) && jct.colorflg != 0)
+				// DuctSysNumber is the system LabelDuctSystems gave the junction.
+				if ((jct.jtype == Junction.jct_type.JUNCTION) && leakyJunctions.Contains(jct))
 				{
 					DuctOutput out1 = new DuctOutput();
 					out1.Name = "LEAK_" + jct.nr + "_" + jct.zn.pld.nr + "_" + jct.zn.nr;
@@ -736,9 +732,7 @@ namespace Type56_98Coupler
 
 			names.AddRange(this.GenerateType98PathOutputs(out Connections, DoVars));
 			names.AddRange(this.GenerateType98AHSOutputs(out this.T98AHSOutputs, DoVars));
-			// Terminal outputs must be built before leak outputs. Terminals copy colorflg as their
-			// duct system number from LabelDuctSystems, and GenerateType98LeakOutputs then resets
-			// every colorflg to 0 or 1.
+			// Terminals and leaks copy colorflg as their duct system number from LabelDuctSystems.
 			names.AddRange(this.GenerateType98TermOutputs(out this.T98TermOutputs, DoVars));
 			names.AddRange(this.GenerateType98LeakOutputs(out this.T98LeakOutputs, DoVars));
 			if (IncludeControlOutputs)
