@@ -166,9 +166,7 @@ namespace CONTAM3DExport
 
                                 linelist.Add("AirflowNetwork:MultiZone:Surface:EffectiveLeakageArea,");
                                 linelist.Add("    " + Surface.Name + "-ela,                    !- Name");
-                                // ToString uses the current culture, so a comma decimal separator
-                                // could end up in the output.
-                                linelist.Add("    " + componentELA.ToString() + ",                        !- Effective Leakage Area {m2}");
+                                linelist.Add("    " + componentELA.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",                        !- Effective Leakage Area {m2}");
                                 linelist.Add("    1,                       !- Discharge Coefficient {dimensionless}");
                                 linelist.Add("    4,                       !- Reference Pressure Difference {Pa}");
                                 linelist.Add("    0.65;                    !- Air Mass Flow Exponent {dimensionless}");

@@ -60,7 +60,7 @@ namespace CONTAM3DExport
                 // background the glass would be hidden.
                 mainWindowSrc.CompositionTarget.BackgroundColor = System.Windows.Media.Color.FromArgb(0, 0, 0, 0);
 
-                Graphics.FromHwnd(hwnd);
+                Graphics.FromHwnd(hwnd).Dispose();
                 MARGINS mar = new MARGINS();
                 // Margins of -1 on every side extend the glass frame over the whole client area.
                 mar.cxLeftWidth = -1;
@@ -68,6 +68,8 @@ namespace CONTAM3DExport
                 mar.cyTopHeight = -1;
                 mar.cyBottomHeight = -1;
                 int result = DwmExtendFrameIntoClientArea(mainWindowSrc.Handle, ref mar);
+                if (result != 0)
+                    window.Background = originalBackground;
             }
             catch (DllNotFoundException)
             {
@@ -240,8 +242,10 @@ namespace CONTAM3DExport
 
             // create a directory structures and put the required files
             // put the binaries in the fmu
-            string directoryPath = Path.GetDirectoryName(zipFilePath) + "\\temp\\binaries\\win32\\";
-            string tempPath = Path.GetDirectoryName(zipFilePath) + "\\temp\\";
+            // The staging folder is a new one in the system's temporary folder, so that deleting it
+            // at the end removes nothing of the user's.
+            string tempPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) + "\\";
+            string directoryPath = tempPath + "binaries\\win32\\";
             Directory.CreateDirectory(directoryPath);
             // always copy over the dll incase we change it.
             string startPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + Path.DirectorySeparatorChar + "CONTAM_FMU.dll";
@@ -313,8 +317,8 @@ namespace CONTAM3DExport
             System.Threading.Thread.Sleep(2000);
             File.Move(zipFilePath, fmuPath);
             File.Delete(modelDescPath);
-            // Removing the staging folder and the loose modelDescription.xml leaves only the .fmu
-            // in the output folder.
+            // Removing the loose modelDescription.xml leaves only the .fmu in the output folder; the
+            // staging folder goes too.
             Directory.Delete(tempPath, true);
             return contamAirList;
         }

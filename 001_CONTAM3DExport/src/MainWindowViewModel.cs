@@ -462,9 +462,7 @@ namespace CONTAM3DExport
             this.ExportCoupledBuilding = false;
             this.ExportAirflowNetwork = false;
 
-            // The scale factor string is built with the leakage converter here, but with
-            // LengthConverter in the units setter and in validation.
-            this.ScaleFactorString = NumberFormater.Format(Leak3Converter.UnitConvert(scaleFactor, ScaleFactorUnits, UnitDirection.ToDisplay));
+            this.ScaleFactorString = NumberFormater.Format(LengthConverter.UnitConvert(scaleFactor, ScaleFactorUnits, UnitDirection.ToDisplay));
             this.ExtWallsELAString = NumberFormater.Format(Leak3Converter.UnitConvert(extWallsELA, ExtWallsELAUnits, UnitDirection.ToDisplay));
             this.IntWallsELAString = NumberFormater.Format(Leak3Converter.UnitConvert(intWallsELA, IntWallsELAUnits, UnitDirection.ToDisplay));
             this.RoofsELAString = NumberFormater.Format(Leak3Converter.UnitConvert(roofsELA, RoofsELAUnits, UnitDirection.ToDisplay));

@@ -51,9 +51,8 @@ namespace CONTAM3DExport
             // may still be left on disk.
             using (StreamWriter sw = new StreamWriter(ModelDescriptionFileName))
             {
-                // The declared encoding is ISO-8859-1. Zone, level and control names written later
-                // must fit that declaration.
-                sw.WriteLine(@"<?xml version=""1.0"" encoding=""ISO-8859-1""?>");
+                // The writer's default encoding, UTF-8, is the one declared.
+                sw.WriteLine(@"<?xml version=""1.0"" encoding=""UTF-8""?>");
                 sw.WriteLine("<fmiModelDescription");
                 sw.WriteLine(@"  fmiVersion=""1.0""");
                 sw.WriteLine(@"  modelName=""CONTAM_FMU""");
@@ -194,7 +193,7 @@ namespace CONTAM3DExport
                     if (control.control_type == baseControl.controlType.CTYPE_2 && control.Name.Length > 0)
                     {
                         // The name is "ControlInput" followed by the control name.
-                        sw.WriteLine(@"  <ScalarVariable name=""{0}"" valueReference=""{1}"" causality=""input"">", "ControlInput" + control.Name, initialvarcount.ToString());
+                        sw.WriteLine(@"  <ScalarVariable name=""{0}"" valueReference=""{1}"" causality=""input"">", "ControlInput" + System.Security.SecurityElement.Escape(control.Name), initialvarcount.ToString());
                         initialvarcount = initialvarcount + 1;
                         sw.WriteLine("    <Real/>");
                         sw.WriteLine("  </ScalarVariable>");
@@ -455,7 +454,7 @@ namespace CONTAM3DExport
                         // Unlike the demand controls, this name puts a dot between "ControlInput"
                         // and the control name. Under the structured naming convention the dot
                         // separates name parts.
-                        sw.WriteLine(@"  <ScalarVariable name=""{0}"" valueReference=""{1}"" causality=""input"">", "ControlInput." + control.Name, initialvarcount.ToString());
+                        sw.WriteLine(@"  <ScalarVariable name=""{0}"" valueReference=""{1}"" causality=""input"">", "ControlInput." + System.Security.SecurityElement.Escape(control.Name), initialvarcount.ToString());
                         initialvarcount = initialvarcount + 1;
                         sw.WriteLine("    <Real/>");
                         sw.WriteLine("  </ScalarVariable>");
