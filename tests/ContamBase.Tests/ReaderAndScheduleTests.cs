@@ -48,5 +48,18 @@ namespace ContamBase.Tests
             Assert.Equal(new[] { 0, 3600, 86400 }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(copy.ScheduleDataPoints, p => p.Time)));
             Assert.Equal(1f, schedule.ScheduleDataPoints[3600].Value);
         }
+
+        [Fact]
+        public void GaseousFilterCopyHoldsItsOwnSpeciesData()
+        {
+            var filter = new ContamBase.nsElements.nsFilterElements.GaseousFilterElement() { Name = "carbon" };
+            var data = new ContamBase.nsElements.nsFilterElements.GaseousFilterSpeciesData() { SpeciesName = "CO2" };
+            filter.AllSpeciesData.Add(new ElementName("CO2"), data);
+
+            var copy = filter.Copy();
+
+            Assert.Equal("CO2", copy.AllSpeciesData.Values[0].SpeciesName);
+            Assert.NotSame(data, copy.AllSpeciesData.Values[0]);
+        }
     }
 }

@@ -407,10 +407,7 @@ namespace ContamBase.nsLibraries {
                         FileReader.ReadSingle(clsBribemexReader.ReadTypes.firstwordnextline, "laminar flow coefficient", section);
                         doorPl2.Turb = FileReader.ReadSingle(clsBribemexReader.ReadTypes.nextword, "turbulent flow coefficient", section);
                         doorPl2.Expt = FileReader.ReadSingle(clsBribemexReader.ReadTypes.nextword, "pressure exponent", section);
-                        // This distance value is consumed here but not assigned. The save path
-                        // writes doorPl2.dH in this column, so the saved value is whatever dH
-                        // holds on the element.
-                        FileReader.ReadSingle(clsBribemexReader.ReadTypes.nextword, "distance above | below midpoint", section);
+                        doorPl2.dH = FileReader.ReadSingle(clsBribemexReader.ReadTypes.nextword, "distance above | below midpoint", section);
                         doorPl2.ht = FileReader.ReadSingle(clsBribemexReader.ReadTypes.nextword, "height of doorway", section);
                         doorPl2.wd = FileReader.ReadSingle(clsBribemexReader.ReadTypes.nextword, "width of doorway", section);
                         doorPl2.cd = FileReader.ReadSingle(clsBribemexReader.ReadTypes.nextword, "discharge coefficient", section);

@@ -205,7 +205,8 @@ namespace ContamBase.nsProjectUpgrade
                     ndfe = read.ReadInteger(clsBribemexReader.ReadTypes.firstwordnextline, "number of dfes", "");
                     write.WriteLine("{0} ! flow|duct elements:", ndfe);
                 }
-                while (true)
+                // A file that ends before the -999 line ends the section there.
+                while (!read.AtEnd)
                 {
                     string s = read.ReadString(clsBribemexReader.ReadTypes.allofnextline);
                     // A line ends the section if it contains "-999" anywhere, not only when the
@@ -649,10 +650,10 @@ namespace ContamBase.nsProjectUpgrade
                         clsBribemexReader.ReadTypes ic = clsBribemexReader.ReadTypes.nextword;
                         for (j = 0; j < nctm; j++)
                         {
-                            // Same placement as in zones: the j-th value read goes into column
-                            // ctmOrder[j]. The first value is read with nextword, so the
-                            // concentrations continue on the junction's own line.
-                            cc[ireali - 1, ctmOrder[j]] = read.ReadSingle(ic, "initial concentration", "junction");
+                            // Same placement as in zones: the j-th value read goes into column j.
+                            // The first value is read with nextword, so the concentrations
+                            // continue on the junction's own line.
+                            cc[ireali - 1, j] = read.ReadSingle(ic, "initial concentration", "junction");
                             ic = clsBribemexReader.ReadTypes.nextword;
                         }
                     }
@@ -679,7 +680,7 @@ namespace ContamBase.nsProjectUpgrade
                         write.Write(ireali);
                         for (j = 0; j < nctm; j++)
                         {
-                            write.Write(" {0}", cc[ireali - 1, j].ToIG6String());
+                            write.Write(" {0}", cc[ireali - 1, ctmOrder[j]].ToIG6String());
                         }
                         write.WriteLine();
                     }
@@ -1642,10 +1643,9 @@ namespace ContamBase.nsProjectUpgrade
                         rt = clsBribemexReader.ReadTypes.firstwordnextline;
                         for (j = 0; j < nctm; j++)
                         {
-                            // The j-th value on the zone's concentration line is stored in column
-                            // ctmOrder[j]. This relies on species_data10 having filled ctmOrder
-                            // for the same nctm.
-                            cc[i - 1, ctmOrder[j]] = read.ReadSingle(rt, "", "");
+                            // The j-th value on the zone's concentration line is the file's species
+                            // j, kept in column j.
+                            cc[i - 1, j] = read.ReadSingle(rt, "", "");
                             rt = clsBribemexReader.ReadTypes.nextword;
                         }
                     }
@@ -1664,8 +1664,8 @@ namespace ContamBase.nsProjectUpgrade
                     write.Write("! Z#");
                     for (j = 0; j < nctm; j++)
                     {
-                        // The header names column j after ctmList[ctmOrder[j]], while each row
-                        // writes cc columns in index order 0 to nctm-1.
+                        // Column j is the species ctmList[ctmOrder[j]], in alphabetical order; this
+                        // relies on species_data10 having filled ctmOrder for the same nctm.
                         write.Write(" " + ctmList[ctmOrder[j]].cname);
                     }
                     write.WriteLine();
@@ -1674,7 +1674,7 @@ namespace ContamBase.nsProjectUpgrade
                         write.Write("{0}", i);
                         for (j = 0; j < nctm; j++)
                         {
-                            write.Write(" {0}", cc[i - 1, j].ToIG6String());
+                            write.Write(" {0}", cc[i - 1, ctmOrder[j]].ToIG6String());
                         }
                         write.WriteLine();
                     }

@@ -530,6 +530,8 @@ namespace ContamBase.nsProjectUpgrade
                     read.ReadString(clsBribemexReader.ReadTypes.nextword);
                     if (revision < 'a')
                     {
+                        // Only this zone's axis is read; the others are 0, not the last zone's.
+                        Z1 = Z2 = Z3 = Z4 = Z5 = Z6 = 0f;
                         switch(n1d)
                         {
                             case 1:

@@ -697,9 +697,9 @@ namespace ContamBase.nsProjectUpgrade
                         pz = read.ReadSingle(clsBribemexReader.ReadTypes.nextword); // pz
                         zMax = read.ReadShort(clsBribemexReader.ReadTypes.nextword); // zMax
                         sname = read.ReadString(clsBribemexReader.ReadTypes.nextword); //name
-                        // zone1D is indexed directly with x1 here, not x1 - 1. It throws if zone1D
-                        // was never allocated (zero zones).
-                        if (revision == 0 && src == 1 && s2ctyp == 0 && zone1D[x1] != 0)
+                        // Only a file with no revision letter is checked. Zone x1's flag sits at
+                        // x1 - 1; it throws if zone1D was never allocated (zero zones).
+                        if (revision == ' ' && src == 1 && s2ctyp == 0 && zone1D[x1 - 1] != 0)
                         {
                             // Bit value 4 is set in Iunit for this sensor case. All other bits of
                             // Iunit are left unchanged.

@@ -173,7 +173,8 @@ namespace ContamBase.nsProjectUpgrade
                 // between the specific heat and the unit codes; the remaining fields keep their
                 // input order.
                 sw.WriteLine("{0} {1} {2} {3} {4} {5} {6} {7} {8} {9} {10} {11} {12} {13} {14} {15} {16}", 
-						size, simflag, trflag, ms_molwt, me_diam, effden, dcay_rate, difus, default_conc, specheat, dummy_sng, ctu, msu, enu, mdu, shu, ctm_name); 
+						size, simflag, trflag, ms_molwt.ToIG6String(), me_diam.ToIG6String(), effden.ToIG6String(), dcay_rate.ToIG6String(), difus.ToIG6String(),
+						default_conc.ToIG6String(), specheat.ToIG6String(), dummy_sng.ToIG6String(), ctu, msu, enu, mdu, shu, ctm_name); 
 			    sw.WriteLine("{0}", me_name);
             }
      
@@ -236,7 +237,8 @@ namespace ContamBase.nsProjectUpgrade
                 extraflag = reader.ReadShort(clsBribemexReader.ReadTypes.nextword, "extra data flag", message);
 
                 // The extra data name is read only when the flag equals exactly 1; any other value
-                // leaves the name as it was.
+                // leaves the zone without one.
+                cdvf_name = "";
                 if(extraflag == 1)
                     cdvf_name = reader.ReadString(clsBribemexReader.ReadTypes.nextword);
                 // A nonzero axis flag means the zone carries a one-dimensional block: a name
@@ -258,12 +260,10 @@ namespace ContamBase.nsProjectUpgrade
                 }
                 // Fields are written in input order except that the extra data flag and its name
                 // are replaced by the 3.2 layout that follows.
-                sw.Write("{0} {1} {2} {3} {4} {5} {6} {7} {8} {9} {10} {11} {12} {13} {14} {15} {16}", dum, zflg, wsz, ccz, ksz, lvl, hz, volume, tz, pz, zname, clr, lu, tmz_unit, ap_unit, Volu, cdaxis);
+                sw.Write("{0} {1} {2} {3} {4} {5} {6} {7} {8} {9} {10} {11} {12} {13} {14} {15} {16}", dum, zflg, wsz, ccz, ksz, lvl, hz.ToIG6String(), volume.ToIG6String(), tz.ToIG6String(), pz.ToIG6String(), zname, clr, lu, tmz_unit, ap_unit, Volu, cdaxis);
                 // The 3.2 layout adds a field after the axis flag that is always written as 0,
                 // followed by a 0 or "1 <name>" pair for the extra data name.
                 sw.Write(" 0");
-                // The name is only ever assigned, never cleared inside the loop, so its state
-                // carries from earlier zones into later ones.
                 if (cdvf_name.Length > 0)
                     sw.Write(" 1 {0}", cdvf_name);
                 else
@@ -271,7 +271,8 @@ namespace ContamBase.nsProjectUpgrade
                 // The one-dimensional values go out behind a "1D:" marker, in the same order they
                 // were read, so the output line length depends on the axis flag.
                 if (cdaxis != 0)
-                    sw.Write(" 1D: {0} {1} {2} {3} {4} {5} {6} {7} {8} {9}", x1, y1, h1, x2, y2, h2, celldim, axdifus, axdifusu, lendimu);
+                    sw.Write(" 1D: {0} {1} {2} {3} {4} {5} {6} {7} {8} {9}", x1.ToIG6String(), y1.ToIG6String(), h1.ToIG6String(), x2.ToIG6String(), y2.ToIG6String(), h2.ToIG6String(),
+                        celldim.ToIG6String(), axdifus.ToIG6String(), axdifusu, lendimu);
                 sw.WriteLine();
             }
 
@@ -340,6 +341,7 @@ namespace ContamBase.nsProjectUpgrade
                 qxu = reader.ReadShort(clsBribemexReader.ReadTypes.nextword, "flow units", message);
                 // The flag is compared only against 1; when it is 1, a name and three short codes
                 // follow on the same line.
+                pdvf_name = "";
                 if (reader.ReadShort(clsBribemexReader.ReadTypes.nextword, "extra data flag", message) == 1)
                 {
                     pdvf_name = reader.ReadString(clsBribemexReader.ReadTypes.nextword);
@@ -348,13 +350,12 @@ namespace ContamBase.nsProjectUpgrade
                     capp = reader.ReadShort(clsBribemexReader.ReadTypes.nextword, "capp", message);
                 }
                 sw.Write("{0} {1} {2} {3} {4} {5} {6} {7} {8} {9} {10} ", dum, pflag, n, m, e, f, w, AHS, fs, cs, lev);
-                sw.Write("{0} {1} {2} {3} {4} {5} {6} {7} {8} {9} ", XP, YP, relz, multi, wpset, wpmod, wazm, fahs, xmax, xmin);
+                sw.Write("{0} {1} {2} {3} {4} {5} {6} {7} {8} {9} ", XP.ToIG6String(), YP.ToIG6String(), relz.ToIG6String(), multi.ToIG6String(), wpset.ToIG6String(),
+                    wpmod.ToIG6String(), wazm.ToIG6String(), fahs.ToIG6String(), xmax.ToIG6String(), xmin.ToIG6String());
                 sw.Write("{0} {1} {2} {3} {4} {5}", icon, dir, lu, dxu, dpu, qxu);
                 // Each 3.2 path line gets a new field written as 0, followed by 0 or "1" with the
                 // extra data name and its three type codes.
                 sw.Write(" 0");
-                // As with zones, the extra data name and its codes are not reset per path, so a
-                // name read for one path stays in force for the paths after it.
                 if (pdvf_name.Length > 0)
                 {
                     sw.Write(" 1 {0} {1} {2} {3}", pdvf_name, ptyp, btyp, capp);
@@ -409,12 +410,14 @@ namespace ContamBase.nsProjectUpgrade
                 extraflag = reader.ReadShort(clsBribemexReader.ReadTypes.nextword, "extra data flag", message);
                 // Any nonzero flag means a name follows, unlike zones and paths, which test for
                 // exactly 1.
+                csvf_name = "";
                 if(extraflag != 0)
                     csvf_name = reader.ReadString(clsBribemexReader.ReadTypes.nextword);
 
 			    sw.Write("{0} {1} {2} {3} {4} {5} {6}  {7} {8} {9}  {10} {11} {12}  {13}", dum, zcss,
-				    ecss, fcss, ccss, mcss_mult, css_cc0, xcmi, ycmi, zcmi, xcma, ycma, zcma, xyz_unit);
-                sw.WriteLine(" 0");
+				    ecss, fcss, ccss, mcss_mult.ToIG6String(), css_cc0.ToIG6String(), xcmi.ToIG6String(), ycmi.ToIG6String(), zcmi.ToIG6String(),
+				    xcma.ToIG6String(), ycma.ToIG6String(), zcma.ToIG6String(), xyz_unit);
+                sw.Write(" 0");
                 if (csvf_name.Length > 0)
                     sw.Write(" 1 {0}", csvf_name);
                 else
@@ -497,7 +500,7 @@ namespace ContamBase.nsProjectUpgrade
                 }
 			    sw.Write("{0} {1} {2} {3} {4} {5} {6} {7} {8}", dum, jflg, jtype, n,
 						    dct, k, s, c, lev);
-			    sw.Write(" {0} {1} {2} {3} {4}", X, Y, hjt, T, P);
+			    sw.Write(" {0} {1} {2} {3} {4}", X.ToIG6String(), Y.ToIG6String(), hjt.ToIG6String(), T.ToIG6String(), P.ToIG6String());
 			    sw.Write(" {0} {1} {2} {3} {4} {5}", icon, coln, hxu, dlu, dxu, dpu);
                 // 3.2 adds a field to each junction line, always written as 0.
                 sw.Write(" 0");
@@ -505,8 +508,9 @@ namespace ContamBase.nsProjectUpgrade
                 // the order it was read.
                 if (jtype > 0)
                 {
-                    sw.Write(" T: {0} {1} {2} {3} {4} {5} {6} {7} {8}", ifs, wp, wpset, wpmod, wazm, bal_flg, cdd, cdf, fdes);
-                    sw.Write(" {0} {1} {2} {3} {4} {5} {6}", Ct, Cb, Cbmax, area_unit, juty, ddir, fdir);
+                    sw.Write(" T: {0} {1} {2} {3} {4} {5} {6} {7} {8}", ifs, wp, wpset.ToIG6String(), wpmod.ToIG6String(), wazm.ToIG6String(), bal_flg,
+                        cdd.ToIG6String(), cdf.ToIG6String(), fdes.ToIG6String());
+                    sw.Write(" {0} {1} {2} {3} {4} {5} {6}", Ct.ToIG6String(), Cb.ToIG6String(), Cbmax.ToIG6String(), area_unit, juty, ddir, fdir);
                 }
                 sw.WriteLine();
             }
@@ -556,7 +560,7 @@ namespace ContamBase.nsProjectUpgrade
                 dau = reader.ReadShort(clsBribemexReader.ReadTypes.nextword, "Area units", message);
 
 			    sw.Write("{0} {1} {2} {3} {4} {5} {6} {7} {8} {9} {10} {11} {12} {13} {14} {15}",
-						    dum, dflg, n, m, k, dfilt, s, c, dir, length, Ain, Aout, RAT, dcol, dlu, dau);
+						    dum, dflg, n, m, k, dfilt, s, c, dir, length.ToIG6String(), Ain.ToIG6String(), Aout.ToIG6String(), RAT.ToIG6String(), dcol, dlu, dau);
                 // 3.2 adds a trailing field to each duct line, always written as 0.
                 sw.WriteLine(" 0");
             }

@@ -216,7 +216,7 @@ namespace ContamBase.nsUnits
        /// </summary>
        public string[] PressureDifference { get { return new [] {
             "Pa",
-            "in. H20"
+            "in. H2O"
         }; } }
        public string[] VolumeFlow { get { return new [] {
             "m&sup3;/s",

@@ -18,12 +18,11 @@ namespace ContamBase.nsElements.nsFilterElements
 			GaseousFilterElement NewObject = new GaseousFilterElement();
 			foreach (GaseousFilterSpeciesData filtData in this.AllSpeciesData)
 			{
-				// The result of Copy is discarded, so the new element is given the same species
-				// data objects as this one.
-				filtData.Copy();
+				// The new element gets its own copy of each species' data.
+				GaseousFilterSpeciesData speciesCopy = filtData.Copy();
 				// Keyed by a fresh ElementName so ordering and lookup follow
 				// BaseElement.CompareNames rather than plain string order.
-				NewObject.AllSpeciesData.Add(new ElementName(filtData.SpeciesName), filtData); 
+				NewObject.AllSpeciesData.Add(new ElementName(speciesCopy.SpeciesName), speciesCopy); 
 			}
 
 			NewObject.Area = this.Area;
