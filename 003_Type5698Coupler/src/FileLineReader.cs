@@ -27,16 +27,14 @@ namespace Type56_98Coupler
         }
 
         /// <summary>
-        /// Writes a text file one line at a time.
+        /// Writes the lines back joined by the line break ReadFile split them at, so a file read
+        /// and written unchanged stays the same.
         /// </summary>
         public void WriteFile(String path)
         {
             using (StreamWriter sw = new StreamWriter(path))
             {
-                foreach (var s in Lines)
-                {
-                    sw.WriteLine(s);
-                }
+                sw.Write(String.Join(System.Environment.NewLine, Lines));
             }
         }        
     }

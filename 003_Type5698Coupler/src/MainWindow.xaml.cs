@@ -98,6 +98,7 @@ namespace Type56_98Coupler
 			TextFormatFlags flags = TextFormatFlags.ModifyString | TextFormatFlags.PathEllipsis;
 
 			TextRenderer.MeasureText(compactPath, textBlockFont, proposedSize, flags);
+			textBlockFont.Dispose();
 
 			// The shortened text ends at the first null character written into the buffer, and
 			// anything after it is leftover.
@@ -955,7 +956,7 @@ namespace Type56_98Coupler
 			{
 				b17Reader.VentilationInfo vent = new b17Reader.VentilationInfo();
 
-				string name = ahsOut.Name.Replace("Sup", "AHSVent");
+				string name = ahsOut.Name.Replace("supply", "AHSVent");
 				vent.name = name;
 				vent.zoneName = ahsOut.zoneName;
 				vent.a_input = ahsOut.Name;
@@ -973,7 +974,7 @@ namespace Type56_98Coupler
 				{
 					b17Reader.VentilationInfo vent = new b17Reader.VentilationInfo();
 
-					string name = termOut.Name.Replace("Term", "DuctVent");
+					string name = termOut.Name.Replace("TERM", "DuctVent");
 					vent.name = name;
 					vent.zoneName = termOut.zoneName;
 					vent.a_input = termOut.Name;
@@ -990,7 +991,7 @@ namespace Type56_98Coupler
 				{
 					b17Reader.VentilationInfo vent = new b17Reader.VentilationInfo();
 
-					string name = leakOut.Name.Replace("Leak", "Vent");
+					string name = leakOut.Name.Replace("LEAK", "Vent");
 					vent.name = name;
 					vent.zoneName = leakOut.zoneName;
 					vent.a_input = leakOut.Name;

@@ -166,7 +166,7 @@ namespace Type56_98Coupler
                                         {
                                             if (w.Contains("TINITIAL"))
                                             {
-                                                sentences.Add(" TINITIAL= " + (z.T0 - 273.15).ToString("g6") + "      ");
+                                                sentences.Add(" TINITIAL= " + (z.T0 - 273.15).ToString("g6", System.Globalization.CultureInfo.InvariantCulture) + "      ");
                                             }
                                             else
                                             {
@@ -322,7 +322,7 @@ namespace Type56_98Coupler
                         {
                             if (!zone.UNCZN)
                             {
-                                Lines.Insert(index, " CONVECTIVE=" + (GeneralGains * (zone.Vol / zone.pld.Delht)).ToString() + " : RADIATIVE=0 : HUMIDITY=0");
+                                Lines.Insert(index, " CONVECTIVE=" + (GeneralGains * (zone.Vol / zone.pld.Delht)).ToString(System.Globalization.CultureInfo.InvariantCulture) + " : RADIATIVE=0 : HUMIDITY=0");
                                 Lines.Insert(index, "GAIN " + zone.pld.nr + "_" + zone.nr + "_GAIN");
                                 // Steps past the two new lines so the next zone's pair follows,
                                 // keeping ZoneList order.
